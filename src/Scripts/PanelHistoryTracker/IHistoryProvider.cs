@@ -1,0 +1,7 @@
+namespace Prinetix.MangoMenus
+{
+    public interface IHistoryProvider
+    {
+        bool UndoLastAction();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Prinetix.MangoMenus
+{
+    public static class Utilitys
+    {
+        public static string LogPrefix = "[Mango Menus] ";
+    }
+}
