@@ -38,8 +38,8 @@ namespace Prinetix.MangoMenus.Example
                     case "back":
                         Console.WriteLine("back: " + PanelManager.RequestUndoPanel());
                         break;
-                    case "record" when words.Length == 3 && panel != null && panel.GetComponent<PanelHistoryTracker>() != null:
-                        panel.GetComponent<PanelHistoryTracker>().RecordUndo(() => Console.WriteLine("undo " + words[2]));
+                    case "record" when words.Length == 3 && panel != null && panel.TryGetComponent(out PanelHistoryTracker tracker):
+                        tracker.RecordUndo(() => Console.WriteLine("undo " + words[2]));
                         break;
                     case "select" when scene.Buttons.ContainsKey(name):
                         EventSystem.current.SetSelectedGameObject(scene.Buttons[name]);
