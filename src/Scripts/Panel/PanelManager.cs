@@ -152,6 +152,11 @@ namespace Prinetix.MangoMenus
         private static bool ExecutePanelInitialOpen(Identifier panelIdentifier)
         {
             Debug.Log(LogPrefix + "Accept '" + panelIdentifier.name + "' as open and in focus.");
+
+            // remove focus
+            if(PanelsOpen)
+                RemoveFocus(TopMostPanel);
+
             openPanels.Add(panelIdentifier);
 
             return true;
