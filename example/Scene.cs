@@ -41,7 +41,7 @@ namespace Prinetix.MangoMenus.Example
             return gameObject;
         }
 
-        private Panel AddPanel(string name, InitialPanelState initialState, bool userCloseable = true, bool overlayable = true)
+        public Panel AddPanel(string name, InitialPanelState initialState, bool userCloseable = true, bool overlayable = true)
         {
             var gameObject = Add(name);
             gameObject.AddComponent<RectTransform>();

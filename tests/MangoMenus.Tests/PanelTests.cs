@@ -61,14 +61,8 @@ namespace Prinetix.MangoMenus.Tests
             Assert.Contains("Error: [Mango Menus] It is only supported to have 1 panel manager instance.", Log);
             Assert.True(second == null);
 
-            var late = new GameObject("Late");
-            scene.Objects.Add(late);
-            late.AddComponent<RectTransform>();
-            late.AddComponent<CanvasGroup>();
-            var panel = late.AddComponent<Panel>();
-            Serializer.SetField(panel, "_id", new Identifier { name = "Late" });
-            Serializer.SetField(panel, "_initialState", InitialPanelState.Open);
-            late.SendMessage("Awake");
+            var panel = scene.AddPanel("Late", InitialPanelState.Open);
+            panel.gameObject.SendMessage("Awake");
             scene.Frame();
             Assert.Equal(new[] { Main.ID, panel.ID }, PanelManager.OpenPanels);
             Assert.False(Main.HasFocus || Main.IsInteractable);
